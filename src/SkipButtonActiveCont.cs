@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SkipButtonActiveCont : MonoBehaviour {
+	[SerializeField]
+	private GameObject SkipButton;
+
+    public void setActive(bool isActive){
+		SkipButton.SetActive(isActive);
+	}
+}
