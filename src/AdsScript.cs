@@ -1,11 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// show_Ads is kept empty so callers can invoke it without effect.
+/// Shows the rewarded video that AdMobManager has loaded.
 /// </summary>
 public class AdsScript : MonoBehaviour
 {
 	public void show_Ads()
 	{
+		if (AdMobManager.RewardVideoAd != null && AdMobManager.RewardVideoAd.IsLoaded())
+		{
+			AdMobManager.RewardVideoAd.Show();
+		}
 	}
 }

@@ -89,8 +89,7 @@ public class MainObject : MonoBehaviour
             { "【N21_2_2】", 63 },
 	};
 	/// <summary>
-	/// Maps condition labels to indices into GameControll.ObjConFlag. Two pairs of labels share an
-	/// index (32 and 33), so those labels read and write the same flag.
+	/// Maps condition labels to indices into GameControll.ObjConFlag.
 	/// </summary>
 	public Dictionary<string, int> conditionDic = new Dictionary<string, int> () {
 		{ "【Con_P03_1】", 0 },
@@ -127,8 +126,8 @@ public class MainObject : MonoBehaviour
 		{ "【Con_H09_2】", 31 },
 		{ "【Con_H11_1】", 32 },
 		{ "【Con_Stand】", 33 },
-		{ "【Con_item01_1】", 32 },
-		{ "【Con_item02_1】", 33 },
+		{ "【Con_item01_1】", 34 },
+		{ "【Con_item02_1】", 35 },
 	};
 
 	/// <summary>

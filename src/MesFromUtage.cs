@@ -57,6 +57,7 @@ public class MesFromUtage : MonoBehaviour
     #endregion
     SpriteRenderer SR_active;
 	SpriteRenderer SR_nonactive;
+	SpriteRenderer SR_delete;
 
 	void Start ()
 	{
@@ -430,8 +431,7 @@ public class MesFromUtage : MonoBehaviour
 
 		case "SetDelete":
 			GObjTmp_setdelete = GameObject.Find (command.Arg2);
-			// The onupdate target AlphaChange has no method here; only the completion callback
-			// destroys the object after 0.5 s.
+			SR_delete = GObjTmp_setdelete.GetComponent<SpriteRenderer> ();
 			iTween.ValueTo (gameObject, iTween.Hash ("from", 1, "to", 0, "time", 0.5f, "onupdate", "AlphaChange", "oncomplete", "completeDelete"));
 			break;
 
@@ -752,6 +752,11 @@ public class MesFromUtage : MonoBehaviour
 	//iTweenのノンアクティブを使う用
 	void AlphaChange_nonactive(float value){
 		SR_nonactive.color = new Color (SR_nonactive.color.r, SR_nonactive.color.g, SR_nonactive.color.b, value);
+	}
+
+	//iTweenの削除を使う用
+	void AlphaChange(float value){
+		SR_delete.color = new Color (SR_delete.color.r, SR_delete.color.g, SR_delete.color.b, value);
 	}
 
 	//iTweenのアクティブを使った後の後始末

@@ -19,7 +19,7 @@ public class PriritecBilling : MonoBehaviour {
 		if (!GameControll.SP_Inf)
 		{
 			//AndroidOnly処理
-			if (ApkConfig.apk_type == ApkConfig.type.paid)
+			if (ApkConfig.apk_type == ApkConfig.ApkType.priritec)
 			{
 				setDefault_BillingItems();
 

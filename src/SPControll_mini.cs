@@ -497,7 +497,7 @@ public class SPControll_mini : MonoBehaviour {
 		}
 		
 		if (GameControll.is_success_connecting) {
-			this.AdsScript.show_Ads();
+			this.AdsScript.show_RewardVideo();
 		} else {
 			open_dialog ();
 			close_dialog_SP ();

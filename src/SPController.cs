@@ -392,9 +392,7 @@ public class SPController : MonoBehaviour {
 			//前提が崩れていないか確認
 			if(GameControll.is_success_connecting == true){
 				
-				// Strictly greater, so spending exactly all remaining SP falls into the
-				// insufficient branch.
-				if(GameControll.SP > SP_use){
+				if(GameControll.SP >= SP_use){
 					SP_plus(-SP_use);
 					SetAlarm();
 					
