@@ -59,7 +59,9 @@ public abstract class GameTest : IDisposable
 	/// <summary>A new object holding one component, its empty engine-type inspector fields filled.</summary>
 	protected static T Make<T>(string name = null) where T : Component
 	{
-		return Host.Fill(new GameObject(name ?? typeof(T).Name).AddComponent<T>());
+		T made = null;
+		Host.Build(() => made = Host.Fill(new GameObject(name ?? typeof(T).Name).AddComponent<T>()));
+		return made;
 	}
 
 	static string FindRoot()
