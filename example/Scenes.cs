@@ -9,7 +9,7 @@ public static class Scenes
 {
 	public static void Register()
 	{
-		Host.RegisterScene("start", Start);
+		Host.RegisterScene("start", Title);
 		Host.RegisterScene("loading", Loading);
 		Host.RegisterScene("testEscape", Escape);
 	}
@@ -21,7 +21,7 @@ public static class Scenes
 		return camera;
 	}
 
-	static void Start()
+	public static void Title()
 	{
 		MainCamera();
 		GameObject canvas = new GameObject("Canvas");
@@ -31,13 +31,13 @@ public static class Scenes
 		new GameObject("delNotification").AddComponent<delNotification>();
 	}
 
-	static void Loading()
+	public static void Loading()
 	{
 		MainCamera();
 		new GameObject("loadNext").AddComponent<loadNext>();
 	}
 
-	static void Escape()
+	public static void Escape()
 	{
 		GameObject camera = MainCamera();
 		camera.AddComponent<PhysicsRaycaster>();
