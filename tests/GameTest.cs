@@ -24,10 +24,12 @@ public abstract class GameTest : IDisposable
 	protected readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	protected string SaveFile { get { return Path.Combine(SaveDir, "SAVE", "SaveData.bin"); } }
 	static Process timeServer;
+	static string timeServerUrl;
 
 	protected GameTest()
 	{
 		StartTimeServer();
+		HttpClient.DefaultProxy = new WebProxy(timeServerUrl);
 		Relaunch();
 		Resources.Root = Path.Combine(Root, "Resources");
 		Application.streamingAssetsPath = Path.Combine(Root, "StreamingAssets");
@@ -64,6 +66,19 @@ public abstract class GameTest : IDisposable
 		return made;
 	}
 
+	/// <summary>The time server can't be reached: its proxy port on this machine is closed.</summary>
+	protected static void Offline() { HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + FreePort()); }
+	protected static void Online() { HttpClient.DefaultProxy = new WebProxy(timeServerUrl); }
+
+	static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
 	static string FindRoot()
 	{
 		string dir = AppContext.BaseDirectory;
@@ -74,14 +89,12 @@ public abstract class GameTest : IDisposable
 	static void StartTimeServer()
 	{
 		if (timeServer != null) return;
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		string dll = Directory.GetFiles(Path.Combine(Root, "stubs", "TimeServer", "bin"), "TimeServer.dll", SearchOption.AllDirectories).First();
 		timeServer = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --urls http://127.0.0.1:" + port) { RedirectStandardOutput = true, UseShellExecute = false });
 		AppDomain.CurrentDomain.ProcessExit += (s, e) => timeServer.Kill();
-		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+		timeServerUrl = "http://127.0.0.1:" + port;
+		HttpClient.DefaultProxy = new WebProxy(timeServerUrl);
 		using (HttpClient client = new HttpClient())
 		{
 			for (int i = 0; i < 100; i++)

@@ -32,6 +32,8 @@ public static class Room
 		Host.Step();
 	}
 
+	static T Get<T>(object target, string field) { return Host.Get<T>(target, field); }
+
 	public static Sprite[] Sprites(int count) { return Enumerable.Range(0, count).Select(i => new Sprite { name = "sprite" + i }).ToArray(); }
 
 	public static GameObject Child(Transform parent, string name, bool active = true)
@@ -53,6 +55,10 @@ public static class Room
 		Host.Set(mes, "ChangeFace", face);
 		Host.Set(ui.GetComponent<AdvPart>(), "ChangeFace", face);
 		Host.Set(mes, "GimmickMain", Gimmicks(ui.transform));
+
+		SPController stamina = ui.GetComponent<SPController>();
+		Get<RectTransform>(stamina, "Guage").sizeDelta = new Vector2(200, 20);
+		Get<RectTransform>(stamina, "Dialog_SP_Guage").sizeDelta = new Vector2(200, 20);
 
 		Excape_UI_controll overlay = ui.GetComponent<Excape_UI_controll>();
 		GameObject items = Child(overlay.itemList.transform, "button_all");
