@@ -48,13 +48,31 @@ public static class Room
 	{
 		GameObject ui = UI;
 		MesFromUtage mes = ui.GetComponent<MesFromUtage>();
-		Host.Set(mes, "SNS", Host.Fill(ui.AddComponent<SNS>()));
-		Host.Set(mes, "InputText", Host.Fill(ui.AddComponent<InputText>()));
+		SNS sns = Host.Fill(ui.AddComponent<SNS>());
+		InputText input = Host.Fill(ui.AddComponent<InputText>());
+		GimmickMain puzzles = Gimmicks(ui.transform);
+		Host.Set(mes, "SNS", sns);
+		Host.Set(mes, "InputText", input);
 		Host.Set(mes, "ClearDialog", Host.Fill(ui.AddComponent<ClearDialog>()));
 		ChangeFace face = Host.Fill(ui.AddComponent<ChangeFace>());
 		Host.Set(mes, "ChangeFace", face);
 		Host.Set(ui.GetComponent<AdvPart>(), "ChangeFace", face);
-		Host.Set(mes, "GimmickMain", Gimmicks(ui.transform));
+		Host.Set(mes, "GimmickMain", puzzles);
+
+		MenuController menu = ui.AddComponent<MenuController>();
+		Host.Set(menu, "SNS", sns);
+		Host.Set(menu, "InputText", input);
+		Host.Set(menu, "GimmickMain", puzzles);
+		Host.Set(menu, "WV_script", Host.Fill(ui.AddComponent<WV_test>()));
+		Host.Set(menu, "AdMobManager_script", ui.GetComponent<AdMobManager>());
+		Host.Set(menu, "SPController", ui.GetComponent<SPController>());
+		Host.Set(menu, "SoundControll", ui.GetComponent<SoundControll>());
+		Host.Set(menu, "MainScript", Main);
+		Host.Set(menu, "pages", new[] { Child(ui.transform, "page0"), Child(ui.transform, "page1"), Child(ui.transform, "page2") });
+		Host.Set(menu, "PageButtons", new[] { 0, 100, 200 }.Select(x => { GameObject b = Child(ui.transform, "pageButton" + x); b.transform.localPosition = new Vector3(x, 0, 0); return b; }).ToArray());
+		Host.Set(menu, "Alarm_on_sprite", new Sprite { name = "alarm_on" });
+		Host.Set(menu, "Alarm_off_sprite", new Sprite { name = "alarm_off" });
+		Host.Fill(menu);
 
 		SPController stamina = ui.GetComponent<SPController>();
 		Get<RectTransform>(stamina, "Guage").sizeDelta = new Vector2(200, 20);

@@ -68,7 +68,9 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "game-data");
+		static string dataPath = Path.Combine(Path.GetTempPath(), "game-data");
+		/// <summary>Made on first use, as the player makes it.</summary>
+		public static string persistentDataPath { get { Directory.CreateDirectory(dataPath); return dataPath; } set { dataPath = value; } }
 		public static string streamingAssetsPath { get; set; } = "StreamingAssets";
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static int targetFrameRate { get; set; } = -1;
