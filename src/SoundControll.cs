@@ -105,7 +105,7 @@ public class SoundControll : MonoBehaviour {
 				break;
 			}
 			this.BGM_Fade = tmp / time;
-			ChBGM_Volume();
+			BGM.volume = GameControll.BGM_Volume * BGM_Fade;
 			yield return null;
 		}
 		// Reset to full so the next track starts at normal volume.
