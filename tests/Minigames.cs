@@ -81,7 +81,7 @@ public static class Minigames
 		Host.Set(game, "panel", panel);
 		Host.Set(game, "sprite_sheets", Enumerable.Range(0, 5).Select(i => new Texture2D(420, 420) { name = "sheet" + i }).ToArray());
 		Host.Set(game, "Stages", Enumerable.Range(0, 3).Select(i => { GameObject stage = Room.Child(canvas.transform, "Stage" + i); stage.AddComponent<Image>(); return stage; }).ToArray());
-		Host.Set(game, "PageButtons", Enumerable.Range(0, 3).Select(i => Room.Child(canvas.transform, "Page" + i)).ToArray());
+		Host.Set(game, "PageButtons", Enumerable.Range(0, 3).Select(i => { GameObject page = Room.Child(canvas.transform, "Page" + i); page.transform.localPosition = new Vector3(i * 100, 0, 0); return page; }).ToArray());
 		Host.Set(game, "notOpenImage", new Sprite { name = "notOpen" });
 		Stamina(camera, 1, game);
 	}
