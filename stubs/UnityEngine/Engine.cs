@@ -14,14 +14,13 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
-		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
-		internal static void Advance(float dt) { deltaTime = dt * timeScale; time += deltaTime; frameCount++; }
-		internal static void Reset() { time = 0; deltaTime = 0; timeScale = 1f; frameCount = 0; }
+		internal static void Advance(float dt) { deltaTime = dt * timeScale; time += deltaTime; }
+		internal static void Reset() { time = 0; deltaTime = 0; timeScale = 1f; }
 	}
 
-	public enum KeyCode { None, Escape, Return, Space }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { None, Escape }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 	public struct Touch
 	{
 		public TouchPhase phase;
@@ -64,7 +63,7 @@ namespace UnityEngine
 		public static int height { get; set; } = 1280;
 	}
 
-	public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, LinuxPlayer }
+	public enum RuntimePlatform { Android }
 
 	public static class Application
 	{

@@ -135,7 +135,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } }
 		internal override bool alive { get { return !destroyed && gameObject != null && !gameObject.destroyed; } }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
@@ -161,7 +160,6 @@ namespace UnityEngine
 			return StartCoroutine((IEnumerator)Host.FindMethod(GetType(), methodName).Invoke(this, null));
 		}
 		public void StopAllCoroutines() { Host.StopCoroutines(this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -209,7 +207,6 @@ namespace UnityEngine
 			get { return new Vector3(Mathf.Repeat(euler.x, 360f), Mathf.Repeat(euler.y, 360f), Mathf.Repeat(euler.z, 360f)); }
 			set { euler = value; }
 		}
-		public Vector3 localEulerAngles { get { return eulerAngles; } set { euler = value; } }
 		public Quaternion localRotation { get { return Quaternion.Euler(eulerAngles); } set { euler = value.eulerAngles; } }
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 
