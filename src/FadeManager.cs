@@ -25,7 +25,6 @@ public class FadeManager : MonoBehaviour
 
 	//黒幕の濃さ（0:透明 1:真っ黒）
 	public float fadeAlpha = 0f;
-	public bool isFading = false;
 	//次のシーンが自前の黒背景で始まるので、次のフェードインを即時にする
 	public bool black_on = false;
 
@@ -65,7 +64,6 @@ public class FadeManager : MonoBehaviour
 		{
 			black_on = false;
 			fadeAlpha = 0f;
-			isFading = false;
 		}
 		else
 		{
@@ -75,7 +73,6 @@ public class FadeManager : MonoBehaviour
 
 	private IEnumerator Fade(float to, float time, float delay)
 	{
-		isFading = true;
 		if (delay > 0f)
 		{
 			yield return new WaitForSeconds(delay);
@@ -89,6 +86,5 @@ public class FadeManager : MonoBehaviour
 			yield return null;
 		}
 		fadeAlpha = to;
-		isFading = false;
 	}
 }

@@ -5,11 +5,9 @@ public static class AdColony
 {
 	public static Action<bool> OnVideoFinished;
 	public static string AppId;
-	public static string[] ZoneIds;
 
 	public static void Configure(string appVersion, string appId, params string[] zoneIds)
 	{
 		AppId = appId;
-		ZoneIds = zoneIds;
 	}
 }

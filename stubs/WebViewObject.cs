@@ -7,19 +7,16 @@ using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
-	public string Url;
 	public string Page;
 	public bool Visible;
-	public int[] Margins;
 	public List<string> Scripts = new List<string>();
 	Action<string> callback;
 
 	public void Init(Action<string> cb = null, bool transparent = false) { callback = cb; }
-	public void SetMargins(int left, int top, int right, int bottom) { Margins = new[] { left, top, right, bottom }; }
+	public void SetMargins(int left, int top, int right, int bottom) { }
 	public void SetVisibility(bool v) { Visible = v; }
 	public void LoadURL(string url)
 	{
-		Url = url;
 		if (url.StartsWith("file://")) Page = File.ReadAllText(Uri.UnescapeDataString(url.Substring("file://".Length)));
 	}
 	public void EvaluateJS(string js) { Scripts.Add(js); }
