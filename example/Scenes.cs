@@ -71,6 +71,8 @@ public static class Scenes
 		Host.Set(startAdv, "MainScript", main);
 		Host.Set(startAdv, "AdMobManager", admob);
 		Host.Set(startAdv, "escape_ui_controll", overlay);
+		startAdv.ButtonSkipToggle = overlay.checkSkip;
+		overlay.checkSkip.onValueChanged.AddListener(overlay.OnTapSkip);
 		Host.Set(mes, "SPControll", sp);
 		Host.Set(mes, "SoundControll", sound);
 		Host.Set(mes, "AdvPart", advPart);

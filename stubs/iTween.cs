@@ -1,5 +1,6 @@
 // Working replacement for iTween (outside code), written from the game's calls: real tweens over
-// the given time, frame by frame, with onupdate and oncomplete sent through SendMessage.
+// the given time, frame by frame, with onupdate and oncomplete sent through SendMessage. A new
+// rotation stops the one running on that object; value tweens run side by side.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -56,6 +57,7 @@ public class iTween : MonoBehaviour
 
 	static iTween Begin(GameObject target, Kind kind, Hashtable args)
 	{
+		if (kind == Kind.Rotate) foreach (iTween old in target.GetComponents<iTween>()) if (old.kind == Kind.Rotate) { old.finished = true; Destroy(old); }
 		iTween tween = target.AddComponent<iTween>();
 		tween.kind = kind;
 		tween.time = Get(args, "time", 1f);

@@ -36,11 +36,13 @@ public class OpeningTests : GameTest
 		Assert.Contains("\"isStartGame\":false", new BinaryReader(new MemoryStream(File.ReadAllBytes(SaveFile))).ReadString());
 
 		Room.Adv.ButtonSkipToggle.isOn = true;
+		Assert.True(Room.Engine.Config.IsSkip);
 		Host.Step();
 		Assert.False(Room.Main.GameStop);
 		Assert.True(Camera.main.GetComponent<PhysicsRaycaster>().enabled);
 		Assert.False(Room.Adv.ButtonSkip.activeSelf);
 		Assert.False(Room.Adv.ButtonSkipToggle.isOn);
+		Assert.False(Room.Engine.Config.IsSkip);
 	}
 
 	[Fact]

@@ -48,11 +48,12 @@ public class ScenarioCommandTests : RoomTest
 		Room.Play("movecameraDOWN");
 		Host.Run(40);
 		Assert.Equal(0f, cam.eulerAngles.x, 2);
-		Room.Play("movecamera,y,90,0.5");
+		Room.Play("movecameraUP", "movecamera,y,90,0.5");
 		Host.Run(5);
 		Assert.InRange(cam.eulerAngles.y, 1f, 89f);
-		Host.Run(10);
+		Host.Run(25);
 		Assert.Equal(90f, cam.eulerAngles.y, 2);
+		Assert.Equal(0f, cam.eulerAngles.x, 2);
 
 		Room.Play("setcamera,10,20,0");
 		Assert.Equal(new Vector3(10, 20, 0), cam.eulerAngles);

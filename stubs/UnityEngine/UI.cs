@@ -5,12 +5,20 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
 
 	public class UnityEvent
 	{
 		internal List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
+	}
+
+	public class UnityEvent<T0>
+	{
+		List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+		public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0); }
 	}
 }
 
@@ -43,7 +51,11 @@ namespace UnityEngine.UI
 	}
 	public class Toggle : Selectable
 	{
-		public bool isOn;
+		public class ToggleEvent : Events.UnityEvent<bool> { }
+		public ToggleEvent onValueChanged = new ToggleEvent();
+		bool on;
+		/// <summary>A new value fires onValueChanged, as in Unity.</summary>
+		public bool isOn { get { return on; } set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
 	}
 	public class Slider : Selectable
 	{
