@@ -87,8 +87,14 @@ public class AdMobManager : MonoBehaviour
 		return RewardVideoAd != null && RewardVideoAd.IsLoaded();
 	}
 
+	//閉じた後に次を読み込むID
+	static string reward_id;
+
 	public static void RequestRewardVideo_static(string ad_id)
 	{
+		//前の動画の閉じたフラグは持ち越さない
+		is_RewardAdClosed = false;
+		reward_id = ad_id;
 		RewardVideoAd = new RewardedAd(ad_id);
 		RewardVideoAd.OnAdClosed += HandleRewardVideoClosed;
 		RewardVideoAd.LoadAd(new AdRequest.Builder().Build());
@@ -96,6 +102,10 @@ public class AdMobManager : MonoBehaviour
 
 	static void HandleRewardVideoClosed(object sender, EventArgs args)
 	{
+		//広告待ち時間開始（セーブしないとタイトルのData_Loadで0に戻る）
+		GameControll.Ads_wt = ApkConfig.Ads_wt_def;
+		GameControll.Data_Save();
+		RequestRewardVideo_static(reward_id);
 		is_RewardAdClosed = true;
 	}
 }

@@ -1,7 +1,9 @@
 // Stand-in for the Google Mobile Ads SDK (an ad service, not rebuilt): banner, interstitial and
 // rewarded video objects with the members AdMobManager uses. Loads succeed; showing a rewarded
-// video rewards the player, then closes it. AdPosition is in src/.
+// video rewards the player, then closes it. A full-screen ad sends the app to the background and
+// back (OnApplicationPause true, then false), as the device does. AdPosition is in src/.
 using System;
+using UnityEngine;
 
 namespace GoogleMobileAds.Common
 {
@@ -49,7 +51,7 @@ namespace GoogleMobileAds.Api
 	public class InterstitialAd : Common.AdBase
 	{
 		public InterstitialAd(string adUnitId) { AdUnitId = adUnitId; }
-		public override void Show() { if (Loaded) { base.Show(); Loaded = false; } }
+		public override void Show() { if (Loaded) { Host.Pause(true); base.Show(); Loaded = false; Host.Pause(false); } }
 	}
 
 	public class Reward : EventArgs
@@ -66,11 +68,13 @@ namespace GoogleMobileAds.Api
 		public override void Show()
 		{
 			if (!Loaded) return;
+			Host.Pause(true);
 			base.Show();
 			Loaded = false;
 			OnUserEarnedReward?.Invoke(this, new Reward());
 			Shown = false;
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
+			Host.Pause(false);
 		}
 	}
 }

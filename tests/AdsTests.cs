@@ -29,7 +29,7 @@ public class AdsTests : RoomTest
 		Assert.True(ads.RewardVideo_IsLoaded());
 		AdMobManager.RewardVideoAd.Show();
 		Assert.True(AdMobManager.is_RewardAdClosed);
-		Assert.False(ads.RewardVideo_IsLoaded());
+		Assert.True(ads.RewardVideo_IsLoaded());
 
 		AdmobMediation mediation = Make<AdmobMediation>();
 		mediation.BannerOn();
@@ -55,6 +55,23 @@ public class AdsTests : RoomTest
 		sp.Ads_button();
 		Assert.True(Host.RunUntil(() => AdMobManager.is_RewardAdClosed));
 		Assert.Equal(1, video.ShowCount);
+		Host.Step();
+		Assert.False(button.activeSelf);
+		GameControll.Data_Load();
+		Assert.InRange(GameControll.Ads_wt, ApkConfig.Ads_wt_def - 1, ApkConfig.Ads_wt_def);
+		Assert.True(Host.RunUntil(() => button.activeSelf, 10f, ApkConfig.Ads_wt_def));
+	}
+
+	[Fact]
+	public void AVideoClosedBeforeTheMinigameDoesNotStartItsRound()
+	{
+		Make<AdMobManager>();
+		AdMobManager.RewardVideoAd.Show();
+		Minigames.Register();
+		Host.LoadScene("minigame_2");
+		Assert.True(Host.RunUntil(() => GameControll.is_success_connecting));
+		Host.Run(5);
+		Assert.Equal("start", Camera.main.GetComponent<minigame_2_main>().nowState);
 	}
 
 	[Fact]
@@ -73,7 +90,7 @@ public class AdsTests : RoomTest
 
 		mini.Ads_button();
 		Assert.True(Host.RunUntil(() => video.ShowCount == 1));
-		Assert.Equal(0f, Get<AudioSource>(Object.FindObjectOfType<MinigameBGM>(), "AudioSource").volume);
+		Assert.Equal(GameControll.BGM_Volume, Get<AudioSource>(Object.FindObjectOfType<MinigameBGM>(), "AudioSource").volume);
 		Assert.True(Host.RunUntil(() => Camera.main.GetComponent<minigame_2_main>().nowState != "start"));
 		Assert.NotSame(video, AdMobManager.RewardVideoAd);
 		Assert.True(AdMobManager.RewardVideoAd.IsLoaded());
