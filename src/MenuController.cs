@@ -102,7 +102,7 @@ public class MenuController : MonoBehaviour {
 		} else if (EventList.activeSelf) {
 			Close_EventList ();
 		} else if (WV_script.wv != null) {
-			WV_script.close_wv ();
+			close_wv_button ();
 		} else if (Menu_obj.activeSelf) {
 			Close_Menu (true);
 		} else if (!GimmickMain.close_Gimmick() && !MainScript.GameStop) {
@@ -335,7 +335,7 @@ public class MenuController : MonoBehaviour {
 	void PushedButtonUpdate(){
 		// The highlighted button follows the nearest page to the current scroll position, even
 		// partway through a scroll or drag.
-		int curPage = Mathf.RoundToInt (MENU_ScrollRect.horizontalNormalizedPosition * (pages.Length - 1));
+		int curPage = Mathf.RoundToInt (Mathf.Clamp01 (MENU_ScrollRect.horizontalNormalizedPosition) * (pages.Length - 1));
 		PushedButtonChange (curPage);
 	}
 	public void MenuPointerBeginDrag(){
@@ -351,7 +351,7 @@ public class MenuController : MonoBehaviour {
 			MenuDragging = false;
 
 			//move page when drag end
-			float curPage = MENU_ScrollRect.horizontalNormalizedPosition * (pages.Length - 1);
+			float curPage = Mathf.Clamp01 (MENU_ScrollRect.horizontalNormalizedPosition) * (pages.Length - 1);
 			Debug.Log ("Drag:" + curPage);
 			if (Mathf.Abs (curPage - ToPage) > d_sw) {
 				if (curPage - ToPage > 0) {

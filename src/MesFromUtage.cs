@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using LitJson;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.Serialization;
+using System.Globalization;
 
 /// <summary>
 /// Receives script commands from the Utage engine by SendMessage and maps each command name to
@@ -199,7 +200,7 @@ public class MesFromUtage : MonoBehaviour
 		case "movecamera":
             // Arg2 names the axis key passed to iTween ("x", "y" or "z"), Arg3 is a whole-number
             // angle and Arg4 the duration in seconds.
-            iTween.RotateTo(CameraM, iTween.Hash(command.Arg2, int.Parse(command.Arg3), "time", float.Parse(command.Arg4)));
+            iTween.RotateTo(CameraM, iTween.Hash(command.Arg2, int.Parse(command.Arg3), "time", float.Parse(command.Arg4, CultureInfo.InvariantCulture)));
             break;
 		case "lookat":
             // GameObject.Find returns null when no active object has that name, and the position
@@ -207,7 +208,7 @@ public class MesFromUtage : MonoBehaviour
             iTween.LookTo (CameraM, GameObject.Find (command.Arg2).transform.position, 1.0f);
             break;
 		case "setcamera":
-            CameraM.transform.localRotation = Quaternion.Euler(float.Parse(command.Arg2), float.Parse(command.Arg3), float.Parse(command.Arg4));
+            CameraM.transform.localRotation = Quaternion.Euler(float.Parse(command.Arg2, CultureInfo.InvariantCulture), float.Parse(command.Arg3, CultureInfo.InvariantCulture), float.Parse(command.Arg4, CultureInfo.InvariantCulture));
             break;
 		case "setcameraPos":
 			float tmp_cameraX, tmp_cameraY, tmp_cameraZ;
@@ -216,17 +217,17 @@ public class MesFromUtage : MonoBehaviour
 			if (command.Arg2 == string.Empty) {
 				tmp_cameraX = CameraM.transform.localPosition.x;
 			} else {
-				tmp_cameraX = float.Parse (command.Arg2);
+				tmp_cameraX = float.Parse (command.Arg2, CultureInfo.InvariantCulture);
 			}
 			if (command.Arg3 == string.Empty) {
 				tmp_cameraY = CameraM.transform.localPosition.y;
 			} else {
-				tmp_cameraY = float.Parse (command.Arg3);
+				tmp_cameraY = float.Parse (command.Arg3, CultureInfo.InvariantCulture);
 			}
 			if (command.Arg4 == string.Empty) {
 				tmp_cameraZ = CameraM.transform.localPosition.z;
 			} else {
-				tmp_cameraZ = float.Parse (command.Arg4);
+				tmp_cameraZ = float.Parse (command.Arg4, CultureInfo.InvariantCulture);
 			}
 			CameraM.transform.localPosition = new Vector3 (tmp_cameraX, tmp_cameraY, tmp_cameraZ);
 			break;
@@ -533,17 +534,17 @@ public class MesFromUtage : MonoBehaviour
 			if (command.Arg3 == string.Empty) {
 				tmpX = GObjTmp.transform.localPosition.x;
 			} else {
-				tmpX = float.Parse(command.Arg3);
+				tmpX = float.Parse(command.Arg3, CultureInfo.InvariantCulture);
 			}
 			if (command.Arg4 == string.Empty) {
 				tmpY = GObjTmp.transform.localPosition.y;
 			} else {
-				tmpY = float.Parse(command.Arg4);
+				tmpY = float.Parse(command.Arg4, CultureInfo.InvariantCulture);
 			}
 			if (command.Arg5 == string.Empty) {
 				tmpZ = GObjTmp.transform.localPosition.z;
 			} else {
-				tmpZ = float.Parse(command.Arg5);
+				tmpZ = float.Parse(command.Arg5, CultureInfo.InvariantCulture);
 			}
 			GObjTmp.transform.localPosition = new Vector3 (tmpX, tmpY, tmpZ);
 			//ドアの座標をGameControllに記録

@@ -199,10 +199,10 @@ public class SPControll_mini : MonoBehaviour {
 			{
 				Debug.LogError( www.error );
 				get_date_false();
-			}else if (www.isDone) {
+			}else if (www.isDone && DateTime.TryParseExact(www.text, "yyyy-MM-dd HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out DateTime date)) {
 				Debug.Log(www.text);
 				// yyyy-MM-dd HH:mm:ss
-				timestamp = (long)(DateTime.ParseExact(www.text, "yyyy-MM-dd HH:mm:ss", null).ToBinary()/10000000);
+				timestamp = (long)(date.ToBinary()/10000000);
 
 				SP_Update_after_getdate();
 				GameControll.is_success_connecting = true;

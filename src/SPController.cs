@@ -256,11 +256,11 @@ public class SPController : MonoBehaviour {
 			}else if(www.error != null){
 				Debug.LogError(www.error);
 				get_date_false();
-			}else if(www.isDone){
+			}else if(www.isDone && DateTime.TryParseExact(www.text, "yyyy-MM-dd HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out DateTime date)){
 				Debug.Log(www.text);
 				// ToBinary / 10^7 turns ticks into whole seconds; this value is compared against
 				// getSP_timestamp, so both must use the same unit.
-				timestamp = DateTime.ParseExact(www.text, "yyyy-MM-dd HH:mm:ss", null).ToBinary() / 10000000;
+				timestamp = date.ToBinary() / 10000000;
 				SP_Update_after_getdate();
 
 				GameControll.is_success_connecting = true;
@@ -578,6 +578,9 @@ public class SPController : MonoBehaviour {
 	}
 	void OnEnable(){
 		get_date();
+		if(IsWait == true){
+			StartCoroutine(useSPEND_Coroutine());
+		}
 
 	}
 	void OnApplicationPause(bool pause) {

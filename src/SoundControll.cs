@@ -108,6 +108,9 @@ public class SoundControll : MonoBehaviour {
 			BGM.volume = GameControll.BGM_Volume * BGM_Fade;
 			yield return null;
 		}
+		if(playing_BGM_num == 0){
+			BGM.Stop();
+		}
 		// Reset to full so the next track starts at normal volume.
 		this.BGM_Fade = 1;
 	}

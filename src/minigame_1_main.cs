@@ -1030,7 +1030,7 @@ public class minigame_1_main : MonoBehaviour
         if (StagesDragging)
         {
             StagesDragging = false;
-            float ver_num = Stages_ScrollRect.horizontalNormalizedPosition * (stages_num.Length - 1);
+            float ver_num = Mathf.Clamp01(Stages_ScrollRect.horizontalNormalizedPosition) * (stages_num.Length - 1);
             // A drag under 0.2 of a page keeps the page. The ±0.3 bias means a drag of about 0.2
             // or more moves to the next page in that direction.
             if (Mathf.Abs(ver_num - selecting_stage + 1) > 0.2f)

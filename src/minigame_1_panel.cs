@@ -20,12 +20,10 @@ public class minigame_1_panel : MonoBehaviour {
     }
     //panel移動
     public void push_this_panel () {
-        if (!minigame_1_main.is_clear) {
+        if (!minigame_1_main.is_clear && !minigame_1_main.panel_moving) {
             int move;
             move = minigame_1_main.touch_panel_n (this_panel_num);
-            // The board is swapped inside touch_panel_n before the panel_moving check, so a call
-            // made while another tile animates would change the board without moving this tile.
-            if ( move != -1&&!minigame_1_main.panel_moving) {
+            if ( move != -1) {
                 minigame_1_main.panel_moving = true;
                 StartCoroutine(move_this_panel (move));
             }

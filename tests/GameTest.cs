@@ -70,6 +70,25 @@ public abstract class GameTest : IDisposable
 	protected static void Offline() { HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + FreePort()); }
 	protected static void Online() { HttpClient.DefaultProxy = new WebProxy(timeServerUrl); }
 
+	/// <summary>The next time request gets this body back, from a one-shot server on this machine that the proxy points at.</summary>
+	protected static void Answering(string body)
+	{
+		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+		server.Start();
+		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
+		System.Threading.Tasks.Task.Run(() =>
+		{
+			using (TcpClient client = server.AcceptTcpClient())
+			using (NetworkStream stream = client.GetStream())
+			{
+				stream.Read(new byte[4096], 0, 4096);
+				byte[] reply = System.Text.Encoding.UTF8.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body);
+				stream.Write(reply, 0, reply.Length);
+			}
+			server.Stop();
+		});
+	}
+
 	static int FreePort()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);

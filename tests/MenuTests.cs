@@ -142,6 +142,11 @@ public class MenuTests : RoomTest
 		menu.MenuPointerEndDrag();
 		Host.Run(15);
 		Assert.Equal(1f, scroll.horizontalNormalizedPosition);
+		menu.MenuPointerBeginDrag();
+		scroll.horizontalNormalizedPosition = 1.3f;
+		menu.MenuPointerEndDrag();
+		Host.Run(15);
+		Assert.Equal(1f, scroll.horizontalNormalizedPosition);
 	}
 
 	[Fact]

@@ -70,6 +70,10 @@ public class SlidingPuzzleTests : GameTest
 		Input.Touch(new Touch(TouchPhase.Moved, new Vector2(0, 40)));
 		Host.Run(4);
 		Assert.Equal(new[] { 0, 14 }, new[] { Board[10], Board[14] });
+		Tile(12).GetComponent<minigame_1_panel>().push_this_panel();
+		Tile(7).GetComponent<minigame_1_panel>().push_this_panel();
+		Host.Run(4);
+		Assert.Equal(new[] { 7, 0, 12 }, new[] { Board[5], Board[6], Board[10] });
 
 		SolveWithLastTile();
 		Assert.True(game.is_clear);
@@ -134,6 +138,11 @@ public class SlidingPuzzleTests : GameTest
 		GameControll.isOpen_minigame1[1] = true;
 		Load(true);
 		ScrollRect pages = Get<ScrollRect>(game, "Stages_ScrollRect");
+		game.StagePointerBeginDrag();
+		pages.horizontalNormalizedPosition = -0.3f;
+		game.StagePointerEndDrag();
+		Host.Run(15);
+		Assert.Equal(0f, pages.horizontalNormalizedPosition);
 		game.ButtonSelectingStage(3);
 		Host.Run(15);
 		Assert.Equal(1f, pages.horizontalNormalizedPosition);

@@ -68,6 +68,13 @@ public class StaminaTests : RoomTest
 		Host.Set(sp, "MenuControllerScript", menu);
 		sp.push_Widget();
 		Assert.True(Get<GameObject>(menu, "DialogBilling").activeSelf);
+
+		Answering("2026-12-14 21:56:11\n");
+		sp.get_date();
+		Assert.True(Host.RunUntil(() => amount.text == "--/--"));
+		Online();
+		sp.get_date();
+		Assert.True(Host.RunUntil(() => GameControll.is_success_connecting));
 	}
 
 	[Fact]
@@ -123,6 +130,13 @@ public class StaminaTests : RoomTest
 		Assert.True(Host.RunUntil(() => sp.Dialog_SP.activeSelf));
 		Host.Run(3);
 		Assert.True(sp.IsWait);
+		sp.close_all_dialog();
+		Assert.True(Host.RunUntil(() => !sp.IsWait));
+
+		sp.useSP(5);
+		Host.Run(3);
+		sp.gameObject.SetActive(false);
+		sp.gameObject.SetActive(true);
 		sp.close_all_dialog();
 		Assert.True(Host.RunUntil(() => !sp.IsWait));
 	}
@@ -205,5 +219,12 @@ public class MinigameStaminaTests : GameTest
 
 		mini.submit_dialog_alsp();
 		Assert.True(Host.RunUntil(() => mini.Dialog_SP.activeSelf));
+
+		Answering("maintenance");
+		mini.get_date();
+		Assert.True(Host.RunUntil(() => Get<Text>(mini, "GuageText_Text").text == "--/--"));
+		Online();
+		mini.get_date();
+		Assert.True(Host.RunUntil(() => GameControll.is_success_connecting));
 	}
 }
