@@ -84,7 +84,7 @@ public class EventListController : MonoBehaviour {
         }
         
         // Copies the template button and parents it under its chapter container.
-        GameObject choice = (GameObject)Instantiate(Event_button);
+        GameObject choice = Instantiate(Event_button);
         choice.transform.SetParent(ChN_Events_obj[ch_n].transform);
         // Scale is reset to 1 after reparenting so the copy matches the template size.
         choice.transform.localScale=new Vector3(1f,1f,1f);

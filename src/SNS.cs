@@ -147,7 +147,7 @@ public class SNS : MonoBehaviour {
 		AndroidJNI.PushLocalFrame (0);
 		try {
 			using (AndroidJavaObject joApplicationInfo = joApplicationInfoList.Call<AndroidJavaObject> ("get", index)) {
-				packageName = (string)joApplicationInfo.Get<string> ("packageName");
+				packageName = joApplicationInfo.Get<string> ("packageName");
 			}
 		} catch (System.Exception ex) {
 			Debug.Log (ex.Message);

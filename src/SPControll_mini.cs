@@ -202,7 +202,7 @@ public class SPControll_mini : MonoBehaviour {
 			}else if (www.isDone && DateTime.TryParseExact(www.text, "yyyy-MM-dd HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out DateTime date)) {
 				Debug.Log(www.text);
 				// yyyy-MM-dd HH:mm:ss
-				timestamp = (long)(date.ToBinary()/10000000);
+				timestamp = date.ToBinary()/10000000;
 
 				SP_Update_after_getdate();
 				GameControll.is_success_connecting = true;
@@ -261,7 +261,7 @@ public class SPControll_mini : MonoBehaviour {
 		} else {
 			float diff = timestamp - GameControll.getSP_timestamp;
 			if (diff > 0) {
-				SP_plus(diff /(ApkConfig.SP_base*1.00f));// baseが１のとき、実質：getDate
+				SP_plus(diff / ApkConfig.SP_base);// baseが１のとき、実質：getDate
 				Ads_wt_mi(diff);
 			}else{
 				SP_UI_cont ();
@@ -327,7 +327,7 @@ public class SPControll_mini : MonoBehaviour {
 				/// １秒に一度計算する
 				float wt = Time.time - UnityTime_old;
 				if(wt > 0){
-					SP_plus(wt/(ApkConfig.SP_base*1.00f));	// baseが１のとき、実質：getDate
+					SP_plus(wt / ApkConfig.SP_base);	// baseが１のとき、実質：getDate
 					Ads_wt_mi(wt);
 					
 					/// connect時間の調整

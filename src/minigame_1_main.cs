@@ -458,7 +458,7 @@ public class minigame_1_main : MonoBehaviour
                 int t = panels[i * size + j];
                 if (t != 0)
                 {
-                    GameObject panel_obj = Instantiate(panel) as GameObject;
+                    GameObject panel_obj = Instantiate(panel);
                     panel_obj.transform.SetParent(panels_parent.transform);   //子要素として扱う
                     panel_obj.GetComponent<RectTransform>().sizeDelta = new Vector2(ch_size, ch_size); //panelの大きさ panelの子要素も更新される
                     panel_obj.transform.localScale = new Vector3(1, 1, 1);   //panelの大きさのスケール（テキストのため）

@@ -139,7 +139,7 @@ public class minigame_2_main : MonoBehaviour
 
                 // The countdown object is created in this one-frame state, and the state then
                 // moves on at once, so only one copy is made per start.
-                GameObject cdObj2 = Instantiate(cdObj, new Vector3(0, 17, 0), Quaternion.identity) as GameObject;
+                GameObject cdObj2 = Instantiate(cdObj, new Vector3(0, 17, 0), Quaternion.identity);
                 // localPosition overrides the position given to Instantiate, so the object ends up
                 // at the second position.
                 cdObj2.transform.localPosition = new Vector3(0, -2.4f, -80);
@@ -267,7 +267,7 @@ public class minigame_2_main : MonoBehaviour
 
                     SoundControll.PlaySE_byName("se002");
 
-                    GameObject judgeObj_correct2 = Instantiate(judgeObj_correct, new Vector3(0, 17, -80), Quaternion.identity) as GameObject;
+                    GameObject judgeObj_correct2 = Instantiate(judgeObj_correct, new Vector3(0, 17, -80), Quaternion.identity);
                     judgeObj_correct2.transform.localPosition = new Vector3(0, 4, -80);
 
                     // In challenge mode reaching 15 does not end play; only a wrong answer does.
@@ -280,7 +280,7 @@ public class minigame_2_main : MonoBehaviour
                 {
                     SoundControll.PlaySE_byName("se003");
 
-                    GameObject judgeObj_wrong2 = Instantiate(judgeObj_wrong, new Vector3(0, 17, -80), Quaternion.identity) as GameObject;
+                    GameObject judgeObj_wrong2 = Instantiate(judgeObj_wrong, new Vector3(0, 17, -80), Quaternion.identity);
                     judgeObj_wrong2.transform.localPosition = new Vector3(0, 4, -80);
 
                     gameEnd = true;
