@@ -389,9 +389,7 @@ public class MenuController : MonoBehaviour {
 	/// </summary>
 	string GetAppVersionName()
 	{
-		AndroidJavaObject packageInfo = GetPackageInfo();
-		string versionName  = packageInfo.Get<string>("versionName");
-		return versionName;
+		return GetPackageInfo().Get<string>("versionName");
 	}
 
 	AndroidJavaObject GetPackageInfo()
@@ -402,11 +400,8 @@ public class MenuController : MonoBehaviour {
 		AndroidJavaObject packageManager = context.Call<AndroidJavaObject>("getPackageManager");
 
 		// getPackageInfo
-		AndroidJavaObject packageInfo  = packageManager.Call<AndroidJavaObject>("getPackageInfo",
+		return packageManager.Call<AndroidJavaObject>("getPackageInfo",
 			context.Call<string>("getPackageName") ,
 			packageManager.GetStatic<int>("GET_ACTIVITIES"));
-
-
-		return packageInfo;
 	}
 }

@@ -226,9 +226,8 @@ public class SPControll_mini : MonoBehaviour {
 	/// <param name="timeout">Timeout.</param>
 	IEnumerator check_timeout( WWW www, float timeout ){
 		float request_time = Time.realtimeSinceStartup;
-		float tmp_timeout = timeout;
 		while( !www.isDone && !time_out ){
-			if( (Time.realtimeSinceStartup - request_time) >= tmp_timeout ){
+			if( (Time.realtimeSinceStartup - request_time) >= timeout ){
 				time_out = true;
 				Debug.LogWarning( "TimeOut" );
 				break;

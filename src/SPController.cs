@@ -286,10 +286,9 @@ public class SPController : MonoBehaviour {
 	private IEnumerator check_timeout(WWW www, float timeout){
 		//www.timeだと正しい結果が出ない
 		float request_time = Time.realtimeSinceStartup;
-		float tmp_timeout = timeout;
 
 		while (!www.isDone && !time_out) {
-			if (Time.realtimeSinceStartup - request_time >= tmp_timeout) {
+			if (Time.realtimeSinceStartup - request_time >= timeout) {
 				time_out = true;
 
 				Debug.LogWarning("TimeOut");
