@@ -126,7 +126,7 @@ public class AdvPart : MonoBehaviour {
 
         // "clear" leaves the background empty.
         if(!fname.Equals("clear")){
-            BackGround.sprite = Resources.Load<Sprite>( "images_esc/bg/" + fname );
+            BackGround.sprite = Resources.Load<Sprite>( ApkConfig.bg_path + fname );
         }
     }
     

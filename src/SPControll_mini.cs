@@ -256,7 +256,7 @@ public class SPControll_mini : MonoBehaviour {
 	private void SP_Update_after_getdate(){
 		if (GameControll.getSP_timestamp == 0) {/// はじめて
 			SP_plus (GameControll.SP_max);
-			Ads_wt_mi (1800f);
+			Ads_wt_mi (ApkConfig.Ads_wt_def);
 		} else {
 			float diff = timestamp - GameControll.getSP_timestamp;
 			if (diff > 0) {
