@@ -733,7 +733,7 @@ public class minigame_1_main : MonoBehaviour
         // 0 and below mean no record and show dashes.
         if (time <= 0) return "--:--:--";
 
-        int t = 0, m = 0, s = 0;
+        int h = 0, m = 0, s = 0;
         // c is hundredths of a second. For example, 3723456 ms becomes h=1, m=2, s=3, c=45, shown
         // as "1:02:03:45".
         int c = time / 10;
@@ -748,12 +748,12 @@ public class minigame_1_main : MonoBehaviour
                 s = s % 60;
                 if (m >= 60)
                 {
-                    t = m / 60;
+                    h = m / 60;
                     m = m % 60;
                 }
             }
         }
-        if (t > 0) return t + ":" + m.ToString("D2") + ":" + s.ToString("D2") + ":" + c.ToString("D2");
+        if (h > 0) return h + ":" + m.ToString("D2") + ":" + s.ToString("D2") + ":" + c.ToString("D2");
         else return m.ToString("D2") + ":" + s.ToString("D2") + ":" + c.ToString("D2");
     }
 
@@ -1030,18 +1030,18 @@ public class minigame_1_main : MonoBehaviour
         if (StagesDragging)
         {
             StagesDragging = false;
-            float ver_num = Mathf.Clamp01(Stages_ScrollRect.horizontalNormalizedPosition) * (stages_num.Length - 1);
+            float curPage = Mathf.Clamp01(Stages_ScrollRect.horizontalNormalizedPosition) * (stages_num.Length - 1);
             // A drag under 0.2 of a page keeps the page. The ±0.3 bias means a drag of about 0.2
             // or more moves to the next page in that direction.
-            if (Mathf.Abs(ver_num - selecting_stage + 1) > 0.2f)
+            if (Mathf.Abs(curPage - selecting_stage + 1) > 0.2f)
             {
-                if (ver_num - selecting_stage + 1 > 0)
+                if (curPage - selecting_stage + 1 > 0)
                 {
-                    selecting_stage = Mathf.RoundToInt(ver_num + 0.3f) + 1;
+                    selecting_stage = Mathf.RoundToInt(curPage + 0.3f) + 1;
                 }
                 else
                 {
-                    selecting_stage = Mathf.RoundToInt(ver_num - 0.3f) + 1;
+                    selecting_stage = Mathf.RoundToInt(curPage - 0.3f) + 1;
                 }
             }
             else if (StagesClick && Time.time - DragStart < 0.25f)
